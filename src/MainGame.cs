@@ -164,10 +164,6 @@ public class MainGame : MonoBehaviour
 
     public void Restart()
     {
-        Score = 0;
-        AS.PlayOneShot(Clips[2]);
-        PlayerPrefs.SetInt("Score", Score);
-        StartCoroutine(Restarts());
         if (AdsManager.instance.interstitial.IsLoaded() == true)
         {
             if (Score >= 100 && CurrentLevel != 1)
@@ -175,6 +171,10 @@ public class MainGame : MonoBehaviour
                 AdsManager.instance.ShowInterstitial();
             }
         }
+        Score = 0;
+        AS.PlayOneShot(Clips[2]);
+        PlayerPrefs.SetInt("Score", Score);
+        StartCoroutine(Restarts());
     }
 
     public void Next()

@@ -220,4 +220,18 @@ public class GameTests
         Assert.Equal("2", Program.Game.CText.text);
         Assert.Equal("0", Program.Game.SText.text);
     }
+
+    [Fact]
+    public void RestartAfterARunOf100ShowsTheInterstitialPastLevel1()
+    {
+        foreach (int level in new[] { 1, 2 })
+        {
+            Play.Level(level, carried: 120);
+            int shown = 0;
+            AdsManager.instance.interstitial.OnAdOpening += (sender, args) => shown++;
+            Play.Until(() => Program.Game.GameOver.activeSelf, 5f);
+            Program.Game.Restart();
+            Assert.Equal(level == 1 ? 0 : 1, shown);
+        }
+    }
 }
