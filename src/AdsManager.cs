@@ -5,7 +5,7 @@ using GoogleMobileAds.Api;
 
 /// <summary>
 /// Single AdsManager that survives scene loads and owns the banner, interstitial and rewarded-video
-/// ads. All three are requested from Awake.
+/// ads. All three are requested from the kept instance's Awake.
 /// </summary>
 public class AdsManager: MonoBehaviour {
 
@@ -17,14 +17,17 @@ public class AdsManager: MonoBehaviour {
     private void Awake() {
 
         MakeSingleton();
+        if (instance != this) {
+            return;
+        }
         CreatRewardVideo();
         RequestInterstitial();
         RequestBanner();
 
     }
   /// <summary>
-  /// The first instance is kept across scene loads. Any later copy destroys its own GameObject, so
-  /// one manager serves all scenes.
+  /// The first instance is kept across scene loads. Any later copy destroys its own GameObject and
+  /// requests no ads, so one manager serves all scenes.
   /// </summary>
   private void MakeSingleton() {
 

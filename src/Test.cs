@@ -15,9 +15,12 @@ public class Test : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Both axes are rewritten every frame: forward speed stays at Speed and vertical speed at
-        // Jump, so gravity never accumulates.
+        // Forward speed stays at Speed every frame; a touch that begins sets the vertical speed to
+        // Jump once, and gravity brings the body back down.
         RB.velocity = new Vector3(RB.velocity.x, RB.velocity.y, Speed);
-        RB.velocity = new Vector3(RB.velocity.x, Jump, RB.velocity.z); 
+        if (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began)
+        {
+            RB.velocity = new Vector3(RB.velocity.x, Jump, RB.velocity.z); 
+        }
     }
 }

@@ -7,25 +7,25 @@ using Xunit;
 public class ComponentTests
 {
     [Fact]
-    public void TestKeepsItsBodyClimbingAtAConstantRate()
+    public void TestRollsAtSpeedAndJumpsOnlyWhenATouchBegins()
     {
         Play.Launch();
         GameObject body = new GameObject("Body");
-        body.AddComponent<Rigidbody>();
+        Rigidbody rb = body.AddComponent<Rigidbody>();
         Test test = body.AddComponent<Test>();
         test.Speed = 3f;
         test.Jump = 2f;
         Play.Frames(2);
-        Vector3 before = body.transform.position;
-        Play.Frames(1);
-        Vector3 step = body.transform.position - before;
-        Play.Frames(10);
-        Vector3 after = body.transform.position - before;
+        Assert.Equal(3f, rb.velocity.z);
+        Assert.True(rb.velocity.y < 0f);
 
-        Assert.Equal(3f * 0.02f, step.z, 4);
-        Assert.True(step.y > 0f);
-        Assert.Equal(step.y * 11f, after.y, 4);
-        Assert.Equal(step.z * 11f, after.z, 4);
+        Input.touches = new[] { new Touch { phase = TouchPhase.Began } };
+        Play.Frames(1);
+        Assert.Equal(2f, rb.velocity.y);
+        Input.touches = new Touch[0];
+        Play.Frames(20);
+        Assert.True(rb.velocity.y < 0f);
+        Assert.Equal(3f, rb.velocity.z);
     }
 
     [Fact]
@@ -35,9 +35,22 @@ public class ComponentTests
         SceneManager.LoadScene(0);
         Play.Frames(1);
         AdsManager ads = AdsManager.instance;
+        int reloads = 0;
+        ads.rewardBasedVideo.OnAdLoaded += (sender, args) => reloads++;
+        ads.ShowVideoReward();
+        int reloadsBefore = reloads;
+        StringWriter output = new StringWriter();
+        TextWriter console = Console.Out;
+        Console.SetOut(output);
         SceneManager.LoadScene(0);
         Play.Frames(2);
+        Console.SetOut(console);
+        reloads = 0;
+        ads.ShowVideoReward();
 
+        // The copy requests no ads and adds no second reload on the shared rewarded ad's close.
+        Assert.DoesNotContain("Loaded", output.ToString());
+        Assert.Equal(reloadsBefore, reloads);
         Assert.Same(ads, AdsManager.instance);
         Assert.Contains(ads.gameObject, GameObject.FindGameObjectsWithTag("Untagged"));
         Assert.Single(GameObject.FindGameObjectsWithTag("Untagged"), o => o.name == "AdsManager");
