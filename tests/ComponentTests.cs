@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -39,17 +38,13 @@ public class ComponentTests
         ads.rewardBasedVideo.OnAdLoaded += (sender, args) => reloads++;
         ads.ShowVideoReward();
         int reloadsBefore = reloads;
-        StringWriter output = new StringWriter();
-        TextWriter console = Console.Out;
-        Console.SetOut(output);
         SceneManager.LoadScene(0);
-        Play.Frames(2);
-        Console.SetOut(console);
+        string output = Play.Printed(() => Play.Frames(2));
         reloads = 0;
         ads.ShowVideoReward();
 
         // The copy requests no ads and adds no second reload on the shared rewarded ad's close.
-        Assert.DoesNotContain("Loaded", output.ToString());
+        Assert.DoesNotContain("Loaded", output);
         Assert.Equal(reloadsBefore, reloads);
         Assert.Same(ads, AdsManager.instance);
         Assert.Contains(ads.gameObject, GameObject.FindGameObjectsWithTag("Untagged"));
@@ -77,12 +72,11 @@ public class ComponentTests
         Assert.Equal(1, rewards);
         Assert.True(ads.rewardBasedVideo.IsLoaded());
 
-        StringWriter output = new StringWriter();
-        TextWriter console = Console.Out;
-        Console.SetOut(output);
-        ads.ShowBanner();
-        ads.HideBanner();
-        Console.SetOut(console);
-        Assert.Equal("[ad] banner shown" + Environment.NewLine + "[ad] banner hidden" + Environment.NewLine, output.ToString());
+        string output = Play.Printed(() =>
+        {
+            ads.ShowBanner();
+            ads.HideBanner();
+        });
+        Assert.Equal("[ad] banner shown" + Environment.NewLine + "[ad] banner hidden" + Environment.NewLine, output);
     }
 }

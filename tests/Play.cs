@@ -63,6 +63,23 @@ static class Play
         Program.Ball.transform.position = new Vector3(0f, 1.375f, z);
     }
 
+    // What the action prints, as the screen would show it.
+    public static string Printed(System.Action action)
+    {
+        StringWriter output = new StringWriter();
+        TextWriter console = System.Console.Out;
+        System.Console.SetOut(output);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            System.Console.SetOut(console);
+        }
+        return output.ToString();
+    }
+
     public static GameObject First(string tag)
     {
         return GameObject.FindGameObjectWithTag(tag);
