@@ -41,7 +41,7 @@ public class Ball: MonoBehaviour {
         StopSplate = true;
 
         Active = true;
-        UnDrag = UnDrag = true;
+        UnDrag = true;
         IsDrag = false;
 
         RB = GetComponent<Rigidbody>();
@@ -150,7 +150,7 @@ public class Ball: MonoBehaviour {
             StopSplate = false;
 
             // At most one splash per jump. It lies flat at y 1.275 and is removed after 3 s.
-            GameObject SPLATTER = (GameObject)Instantiate(Splatter[Random.Range(0, Splatter.Length)],
+            GameObject SPLATTER = Instantiate(Splatter[Random.Range(0, Splatter.Length)],
 
                 new Vector3(transform.position.x, 1.275f, transform.position.z), Quaternion.Euler(90f, 0f, 0f));
 
@@ -184,7 +184,7 @@ public class Ball: MonoBehaviour {
 
             AS.PlayOneShot(Clips[1]);
 
-            GameObject DIAMOND = (GameObject)Instantiate(DMEffect,
+            GameObject DIAMOND = Instantiate(DMEffect,
 
                 new Vector3(transform.position.x, Other.transform.position.y + 0.5f, transform.position.z + 3.5f), Quaternion.Euler(-90f, 0, 0f));
 
