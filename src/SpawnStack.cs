@@ -215,7 +215,7 @@ public class SpawnStack : MonoBehaviour
             else if (R == 2)
             {
                 // Float overload, so any value from 0.25 to 1 inclusive.
-                PFork = Random.Range(0.25f, 1); ;
+                PFork = Random.Range(0.25f, 1);
                 // Length 12 gets two traps of the same kind, the first near the centre.
                 switch ((Random.Range(0, 3)))
                 {
@@ -264,7 +264,7 @@ public class SpawnStack : MonoBehaviour
         else if (NewObject.transform.localScale.z == 9 && OldObject.transform.localScale.z == 6)
         {
             PZ = OldObject.transform.position.z;
-            SZ = NewObject.transform.localScale.z; ;
+            SZ = NewObject.transform.localScale.z;
         }
         else if (NewObject.transform.localScale.z == 9 && OldObject.transform.localScale.z == 12)
         {
